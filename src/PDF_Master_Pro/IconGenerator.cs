@@ -68,8 +68,9 @@ namespace PDF_Master_Pro
             for (int i = 0; i < sizes.Length; i++)
             {
                 int size = sizes[i];
-                // At 96 DPI one drawing unit maps to one pixel, so each size renders the same
-                // 64-unit geometry.
+                // At 96 DPI one drawing unit maps to one pixel, so the visual is scaled by
+                // size / 64 for each size to hold the whole 64-unit drawing.
+                drawingVisual.Transform = new ScaleTransform(size / 64.0, size / 64.0);
                 var bitmap = new RenderTargetBitmap(size, size, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
                 bitmap.Render(drawingVisual);
                 bitmaps[i] = bitmap;
