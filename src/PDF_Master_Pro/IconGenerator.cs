@@ -51,14 +51,14 @@ namespace PDF_Master_Pro
                 drawingContext.DrawLine(new Pen(Brushes.LightGray, 1), new Point(33, 42), new Point(44, 42));
                 drawingContext.Pop();
 
+                // Small white rectangle in the center, drawn first so the plus sign stays on top of it
+                drawingContext.DrawRectangle(pageBrush, new Pen(Brushes.White, 1), new Rect(28, 28, 8, 10));
+
                 // Plus sign for merge
                 var plusPen = new Pen(new SolidColorBrush(Color.FromRgb(220, 53, 69)), 3);
                 // The plus is centred on (32, 32), where the two tilted pages overlap.
                 drawingContext.DrawLine(plusPen, new Point(28, 32), new Point(36, 32));
                 drawingContext.DrawLine(plusPen, new Point(32, 28), new Point(32, 36));
-
-                // Small white rectangle in the center
-                drawingContext.DrawRectangle(pageBrush, new Pen(Brushes.White, 1), new Rect(28, 28, 8, 10));
             }
 
             // Render the icon at various sizes
