@@ -95,14 +95,12 @@ namespace PDF_Master_Pro
 
                 // Calculate offsets and sizes
                 int headerSize = 6 + (bitmaps.Length * 16);
-                int[] offsets = new int[bitmaps.Length];
                 int currentOffset = headerSize;
 
                 for (int i = 0; i < bitmaps.Length; i++)
                 {
                     // Offsets must be known before any image bytes are written, which is why this
                     // pass encodes each image only to learn its length.
-                    offsets[i] = currentOffset;
                     int size = sizes[i];
 
                     // Convert BitmapSource to byte array
