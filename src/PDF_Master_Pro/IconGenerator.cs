@@ -71,7 +71,7 @@ namespace PDF_Master_Pro
                 // At 96 DPI one drawing unit maps to one pixel, so the visual is scaled by
                 // size / 64 for each size to hold the whole 64-unit drawing.
                 drawingVisual.Transform = new ScaleTransform(size / 64.0, size / 64.0);
-                var bitmap = new RenderTargetBitmap(size, size, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
+                var bitmap = new RenderTargetBitmap(size, size, 96, 96, PixelFormats.Pbgra32);
                 bitmap.Render(drawingVisual);
                 bitmaps[i] = bitmap;
             }
@@ -104,9 +104,8 @@ namespace PDF_Master_Pro
                     int size = sizes[i];
 
                     // Convert BitmapSource to byte array
-                    var bitmapSource = bitmaps[i];
                     var encoder = new PngBitmapEncoder();
-                    encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
+                    encoder.Frames.Add(BitmapFrame.Create(bitmaps[i]));
 
                     byte[] imageData;
                     using (var memoryStream = new MemoryStream())
@@ -134,11 +133,10 @@ namespace PDF_Master_Pro
                 for (int i = 0; i < bitmaps.Length; i++)
                 {
                     // Convert BitmapSource to byte array
-                    var bitmapSource = bitmaps[i];
                     // This pass encodes again and must produce exactly the byte counts written
                     // into the directory, or the stored offsets will point into the wrong data.
                     var encoder = new PngBitmapEncoder();
-                    encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
+                    encoder.Frames.Add(BitmapFrame.Create(bitmaps[i]));
 
                     using (var memoryStream = new MemoryStream())
                     {
