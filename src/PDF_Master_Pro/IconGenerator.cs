@@ -62,8 +62,8 @@ namespace PDF_Master_Pro
             }
 
             // Render the icon at various sizes
-            RenderTargetBitmap[] bitmaps = new RenderTargetBitmap[7];
             int[] sizes = { 16, 24, 32, 48, 64, 128, 256 };
+            RenderTargetBitmap[] bitmaps = new RenderTargetBitmap[sizes.Length];
 
             for (int i = 0; i < sizes.Length; i++)
             {
